@@ -68,8 +68,8 @@ public class Arena
 
     public string Status()
     {
-        var distances = Enemies().Select(e => Vector3.Distance(e.transform.position, spawner.player.position));
+        var distances = Enemies().Select(e => Vector3.Distance(e.transform.position, spawner.player.position)).ToList();
         return $"{gun.ammoText.text} | {spawner.roundText.text} | reload {(gun.reloadText.activeSelf ? "shown" : "hidden")} {gun.reloadSlider.value:0.00}"
-            + $" | bullets {Bullets()} | enemies {distances.Count()} | nearest {(distances.Any() ? distances.Min().ToString("0.0") : "-")}";
+            + $" | bullets {Bullets()} | enemies {distances.Count} | nearest {(distances.Count > 0 ? distances.Min().ToString("0.0") : "-")}";
     }
 }
