@@ -109,14 +109,18 @@ public class ArenaTests
     public void FlanksAndTheBigEnemyComeFromTheirCounts()
     {
         var arena = new Arena();
+        // Frames of 1/120 s, then of 1/30 s.
+        Time.timeScale = 0.5f;
         Frame();
         arena.spawner.counter = 6;
-        arena.spawner.counter2 = 11;
         arena.spawner.counter3 = 16;
-        Run(2.1f);
+        Run(0.1f);
+        Time.timeScale = 2;
+        arena.spawner.counter2 = 11;
+        Run(1.1f);
         var enemies = arena.Enemies();
-        Assert.Contains(enemies, e => e.transform.position.x < -31);
-        Assert.Contains(enemies, e => e.transform.position.x > 31);
+        Assert.Single(enemies, e => e.transform.position.x < -31);
+        Assert.Single(enemies, e => e.transform.position.x > 31);
         Assert.Single(enemies, e => e.speed == arena.spawner.enemy[1].GetComponent<EnemyMovement>().speed);
     }
 

@@ -53,7 +53,7 @@ public class SpawnManager : MonoBehaviour
         if(counter >= 6)
         {
             timer3 += Time.deltaTime;
-            if(timer3 < 0.02)
+            if(timer3 <= Time.deltaTime)
             {
                 InvokeRepeating("SpawnFastEnemyLeft", startDelay, spawnInterval);
             }
@@ -69,7 +69,7 @@ public class SpawnManager : MonoBehaviour
         if(counter2 >= 11)
         {
             timer4 += Time.deltaTime;
-            if(timer4 < 0.02)
+            if(timer4 <= Time.deltaTime)
             {
                 InvokeRepeating("SpawnFastEnemyRight", startDelay, spawnInterval);
             }
@@ -85,7 +85,7 @@ public class SpawnManager : MonoBehaviour
         if(counter3 >= 16)
         {
             timer5 += Time.deltaTime;
-            if(timer5 < 0.02)
+            if(timer5 <= Time.deltaTime)
             {
                 InvokeRepeating("SpawnEnemy1", startDelay, spawnInterval2);
             }
