@@ -55,8 +55,7 @@ public class PlayerShoot : MonoBehaviour
             ReloadGun();
         }
         //Manual Reload//
-        int x = 29;
-        if(Input.GetKeyDown(KeyCode.R) && ammo <= x && Time.timeScale == 1)
+        if(Input.GetKeyDown(KeyCode.R) && ammo <= 29 && Time.timeScale == 1)
         {
             manualReload = true;
             StopAllCoroutines();
