@@ -105,7 +105,7 @@ public class PlayerShoot : MonoBehaviour
             counter += Time.deltaTime;
             isReloading = true;
             reloadText.SetActive(true);
-            if(counter >= 2.5f)
+            if(counter >= maxCounter)
             {
                 reloadSliderToggle.SetActive(false);
                 isReloading = false;
